@@ -90,11 +90,11 @@ public class bunkerHP : MonoBehaviour {
 			Time.timeScale = 0.0001f;
 			coolDown = 1;
 		}
-		// This runs after the hp check, so when not empty it resets the scale to 1 even after a
-		// loss.
+		// This runs after the hp check; after a loss the scale stays near zero until Restart or
+		// Quit.
 		if(empty) {
 			Time.timeScale = 0.0001f;
-		} else {
+		} else if(!lost) {
 			Time.timeScale = 1f;
 		}
 		if(Input.GetKeyDown(KeyCode.F2)) {

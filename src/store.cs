@@ -264,9 +264,9 @@ public class store : MonoBehaviour {
 							GUILayout.BeginVertical();
 								GUILayout.Box(ammo[1]);
 								if(GUILayout.Button("Buy",GUILayout.Height(50))){
-									if(PlayerPrefs.GetInt("cash")>=200){
-										PlayerPrefs.SetInt("clip",PlayerPrefs.GetInt("clip")+20);
-										PlayerPrefs.SetInt("cash",PlayerPrefs.GetInt("cash")-200);
+									if(PlayerPrefs.GetInt("cash")>=300){
+										PlayerPrefs.SetInt("clip",PlayerPrefs.GetInt("clip")+50);
+										PlayerPrefs.SetInt("cash",PlayerPrefs.GetInt("cash")-300);
 									}
 								}
 							GUILayout.EndVertical();

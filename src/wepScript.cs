@@ -27,13 +27,14 @@ public class wepScript : MonoBehaviour {
 
 	void Awake () {
 
-		// The bought damage boost is added once, when the object is created. For example, a base
-		// of 5 with a stored 4 gives 9.
+		// The bought damage and clip boosts are added once, when the object is created. For
+		// example, a base of 5 with a stored 4 gives 9.
 		damage += PlayerPrefs.GetInt(gameObject.name+"dmg");
+		ammo += PlayerPrefs.GetInt(gameObject.name+"ammo");
 		Debug.Log (damage);
 
-		// Capacity is saved before any shot is fired, and reload refills the weapon to this
-		// amount.
+		// Capacity, with its boost, is saved before any shot is fired, and reload refills the
+		// weapon to this amount.
 		maxAmmo = ammo;
 	}
 
