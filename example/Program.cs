@@ -23,7 +23,7 @@ public static class Program {
 		}
 	}
 
-	static void run(string[] w) {
+	public static void run(string[] w) {
 		switch(w[0]) {
 			case "click":
 				Engine.Click(int.Parse(w[1]));

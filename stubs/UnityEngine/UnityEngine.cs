@@ -148,7 +148,6 @@ namespace UnityEngine {
 	}
 
 	public struct Vector2 {
-		public float x, y;
 		public static Vector2 zero => new Vector2();
 	}
 
