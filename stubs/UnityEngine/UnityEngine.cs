@@ -240,7 +240,7 @@ namespace UnityEngine {
 
 	// Moves straight toward its destination in each physics step.
 	public class NavMeshAgent : Behaviour {
-		public float speed = 3.5f;
+		const float speed = 3.5f;
 		Vector3? destination;
 
 		public bool SetDestination(Vector3 target) {
@@ -350,7 +350,7 @@ namespace UnityEngine {
 
 	// The engine's loop, which the host runs a frame at a time.
 	public static class Engine {
-		public const float fixedDeltaTime = 0.02f;
+		internal const float fixedDeltaTime = 0.02f;
 		public static List<(string name, Action build)> levels = new List<(string, Action)>();
 		public static List<GameObject> scene = new List<GameObject>();
 		// What the last frame's OnGUI drew.
