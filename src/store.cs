@@ -58,9 +58,9 @@ public class store : MonoBehaviour {
 			PlayerPrefs.SetInt("clip",10);
 		}
 
-		//Changes resolution depending on the device. ALL GUI settings will be adjusted to that resolution.
+		//Sets a 1920x1080 full screen resolution. ALL GUI settings will be adjusted to that resolution.
 		//Resolution setting can be changed (and must be if you change the GUI) at any time.
-		Screen.SetResolution(1980,1080,true);
+		Screen.SetResolution(1920,1080,true);
 	}//Awake
 
 	//Update function for remote debugging.
@@ -448,9 +448,9 @@ public class store : MonoBehaviour {
 						adFin=true;
 					}
 
-					// "Debug: onHide" pays a flat 25 and starts the warning countdown.
-					if(result.ToString()=="Debug: onHide"){
-						//The ad was not finished. No reward and warning shown.
+					// "Skipped" pays a flat 25 and starts the warning countdown.
+					if(result.ToString()=="Skipped"){
+						//The ad was not finished. A partial reward and warning shown.
 						PlayerPrefs.SetInt("cash",PlayerPrefs.GetInt("cash")+25);
 						warningTimer=30;
 					}

@@ -50,8 +50,8 @@ public class zombieRandomizer : MonoBehaviour {
 
 	public void randomFace(){
 
-		// Texture slot 0 receives a randomly chosen face; an empty faceTexs array throws.
-		face.material.SetTexture(0,faceTexs[Random.Range(0,faceTexs.Length)]);
+		// The main texture receives a randomly chosen face; an empty faceTexs array throws.
+		face.material.SetTexture("_MainTex",faceTexs[Random.Range(0,faceTexs.Length)]);
 
 	}
 

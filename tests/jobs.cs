@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using Xunit;
 
 // One test a job of shared/jobs.md, through the scenes that the example builds and its commands. The
@@ -125,6 +126,13 @@ public class jobs {
 		Assert.Equal(225, PlayerPrefs.GetInt("cash"));
 		click("Maybe Later.");
 		Assert.Contains("Credits: $225", Engine.screen);
+		// a skipped ad pays $25 and warns
+		Advertisement.result = ShowResult.Skipped;
+		click(">Get 150+ Credits FREE by a Watching Video!!<");
+		click("Show the Ad!");
+		Advertisement.result = ShowResult.Finished;
+		Assert.Equal(250, PlayerPrefs.GetInt("cash"));
+		Assert.Contains("You've recieved $25. Next time, watch the whole video for the $50!", Engine.screen);
 	}
 
 	[Fact]
@@ -170,7 +178,7 @@ public class jobs {
 			zombieRandomizer look = zombie.GetComponent<zombieRandomizer>();
 			Assert.True(zombie.transform.position.z < 30);
 			Assert.True(look.torso[1].material.colors.ContainsKey("_Color"));
-			Assert.True(look.face.material.textures.ContainsKey(0));
+			Assert.Contains(look.face.material.textures["_MainTex"], look.faceTexs);
 		}
 	}
 

@@ -1,5 +1,5 @@
 // Stand-in for Unity Ads, not the ad service: no ad is fetched or played. An ad that is shown is
-// logged and reported at the end of that frame as one that played to its end.
+// logged and reported at the end of that frame as one that played to its end, or as result says.
 using System;
 
 namespace UnityEngine.Advertisements {
@@ -12,13 +12,15 @@ namespace UnityEngine.Advertisements {
 
 	public static class Advertisement {
 		static bool initialized;
+		// How the ads shown end; a test may set Skipped.
+		public static ShowResult result = ShowResult.Finished;
 		public static bool isSupported => true;
 		public static void Initialize(string appId, bool testMode) => initialized = true;
 		public static bool IsReady() => initialized;
 
 		public static void Show(string zoneId, ShowOptions options) {
 			Debug.Log("ad shown");
-			Engine.atEnd.Add(() => options.resultCallback?.Invoke(ShowResult.Finished));
+			Engine.atEnd.Add(() => options.resultCallback?.Invoke(result));
 		}
 	}
 }

@@ -172,9 +172,9 @@ namespace UnityEngine {
 
 	public class Material : Object {
 		public Dictionary<string, Color> colors = new Dictionary<string, Color>();
-		public Dictionary<int, Texture> textures = new Dictionary<int, Texture>();
+		public Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 		public void SetColor(string name, Color value) => colors[name] = value;
-		public void SetTexture(int nameID, Texture value) => textures[nameID] = value;
+		public void SetTexture(string name, Texture value) => textures[name] = value;
 	}
 
 	public class MeshRenderer : Component {
@@ -266,7 +266,7 @@ namespace UnityEngine {
 	}
 
 	public static class Screen {
-		public static int width = 1980, height = 1080;
+		public static int width = 1920, height = 1080;
 
 		public static void SetResolution(int width, int height, bool fullscreen) {
 			Screen.width = width;
