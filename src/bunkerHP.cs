@@ -81,7 +81,7 @@ public class bunkerHP : MonoBehaviour {
 		}
 	}
 	void FixedUpdate() {
-		coolDown += -1;
+		coolDown -= 1;
 		if(hp <= 0) {
 			hp = 0;
 			lost = true;
@@ -104,7 +104,7 @@ public class bunkerHP : MonoBehaviour {
 
 	void OnTriggerEnter(Collider col) {
 		// Each trigger entry costs 1 hp, so 100 hp survives 99 hits.
-		hp+=-1;
+		hp-=1;
 		coolDown = 20;
 		Destroy(col);
 		if(hp <= 0) {

@@ -33,7 +33,7 @@ public class sniperScript : MonoBehaviour {
 				Vector3 fwd = GameObject.Find("Cursor").transform.forward;
 				spawnMuzzle();
 				// Ammo is spent before the raycast, so misses still cost a round.
-				ammo+=-1;
+				ammo-=1;
 				if(Physics.Raycast(GameObject.Find("Cursor").transform.position,fwd,out hit,range)) {
 					Debug.Log(hit.transform.name);
 					// Only objects tagged "Player" take damage and get blood; any other hit spawns

@@ -9,7 +9,7 @@ public class spawnCon : MonoBehaviour {
 
 	void FixedUpdate() {
 		// The timer starts at zero, so the first zombie spawns on the first physics step.
-		timer+=-1;
+		timer-=1;
 		if(timer <= 0) {
 			spawnZombie();
 		}
