@@ -16,7 +16,7 @@ public class spawnCon : MonoBehaviour {
 	}
 
 	public void spawnZombie() {
-		GameObject go = Instantiate(zombies[Random.Range(0,zombies.Length)],spawnPoints[Random.Range(0,spawnPoints.Length)].position,Quaternion.identity) as GameObject;
+		Instantiate(zombies[Random.Range(0,zombies.Length)],spawnPoints[Random.Range(0,spawnPoints.Length)].position,Quaternion.identity);
 		// The int range excludes maxTimer, so the delay is 50 to 149 physics steps by default.
 		timer = Random.Range(minTimer,maxTimer);
 	}
